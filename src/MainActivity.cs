@@ -51,6 +51,7 @@ namespace EndlessCats
         {
             while (true)
             {
+                UpdateUI();
                 string response = MakeApiRequest();
                 if (!string.IsNullOrEmpty(response))
                 {
@@ -87,6 +88,7 @@ namespace EndlessCats
             catch
             {
                 // we tried.  :-/
+                response = string.Empty;
             }
 
             // Never returns null. Any failure yields an empty string, which the caller skips.
