@@ -52,13 +52,13 @@ namespace EndlessCats
             while (true)
             {
                 UpdateUI();
-                string response = MakeApiRequest();
+                string response = await MakeApiRequest();
                 if (!string.IsNullOrEmpty(response))
                 {
                     string url = GetUrlFromXML(response);
                     if (!string.IsNullOrEmpty(url))
                     {
-                        ShowPicture(url);
+                        await ShowPicture(url);
                     }
                 }
 
@@ -68,7 +68,7 @@ namespace EndlessCats
             }
         }
 
-        private string MakeApiRequest()
+        private async Task<string> MakeApiRequest()
         {
             string response = string.Empty;
             try
@@ -76,14 +76,14 @@ namespace EndlessCats
                 WebRequest request = WebRequest.Create("http://thecatapi.com/api/images/get?format=xml");
                 request.ContentType = "xml";
                 request.Method = "GET";
-                using (WebResponse webResponse = request.GetResponse())
+                using (WebResponse webResponse = await request.GetResponseAsync())
                 using (StreamReader reader = new StreamReader(webResponse.GetResponseStream()))
                 {
-                    response = reader.ReadToEnd();
+                    response = await reader.ReadToEndAsync();
                 }
 
                 string url = GetUrlFromXML(response);
-                ShowPicture(url);
+                await ShowPicture(url);
             }
             catch
             {
@@ -109,12 +109,12 @@ namespace EndlessCats
         /// <summary>
         /// Any exception from download, decode or view lookup becomes false instead of escaping.
         /// </summary>
-        private bool ShowPicture(string url)
+        private async Task<bool> ShowPicture(string url)
         {
             bool success = true;
             try
             {
-                Bitmap bitmap = LoadBitmap(url);
+                Bitmap bitmap = await Task.Run(() => LoadBitmap(url));
                 SetImageViewSrc(bitmap);
             }
             catch

@@ -1,10 +1,5 @@
 // Stand-in for Android.App: Host.Main starts the launcher activity on a UI thread, as a device does.
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 using Android.Content.Res;
 using Android.OS;
@@ -22,7 +17,7 @@ namespace Android.App
 
     public class Activity
     {
-        private List<View> views;
+        private View[] views;
 
         public Resources Resources => Resources.System;
 
@@ -48,7 +43,7 @@ namespace Android.App
                 }
 
                 return view;
-            }).ToList();
+            }).ToArray();
         }
 
         public T FindViewById<T>(int id) where T : View => (T)views.FirstOrDefault(view => view.Id == id);
@@ -70,17 +65,17 @@ namespace Android.App
             looper.Stopped.GetAwaiter().GetResult();
         }
 
-        // Returns the launcher activity once the looper has run what its start queued, or throws what stopped it.
+        // Returns the launcher activity once the looper has created it, or throws what stopped the looper.
         public static Activity Launch(Looper looper)
         {
             Activity activity = (Activity)Activator.CreateInstance(typeof(Host).Assembly.GetTypes().Single(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true));
-            TaskCompletionSource started = new TaskCompletionSource();
+            TaskCompletionSource created = new TaskCompletionSource();
             looper.Post(state =>
             {
                 activity.PerformCreate();
-                looper.Post(next => started.SetResult(), null);
+                created.SetResult();
             }, null);
-            Task.WhenAny(started.Task, looper.Stopped).Unwrap().GetAwaiter().GetResult();
+            Task.WhenAny(created.Task, looper.Stopped).Unwrap().GetAwaiter().GetResult();
             return activity;
         }
     }

@@ -1,5 +1,4 @@
 // Stand-in for Android.Graphics: decoding is handed on to StbImageSharp; a Bitmap keeps the size.
-using System.IO;
 using StbImageSharp;
 
 namespace Android.Graphics

@@ -1,8 +1,5 @@
 // Stand-in for Android.OS: Bundle, and the main Looper, a UI thread that runs posted work in order.
-using System;
 using System.Collections.Concurrent;
-using System.Threading;
-using System.Threading.Tasks;
 
 namespace Android.OS
 {

@@ -1,5 +1,4 @@
 // Stand-in for Android's resources: the app's Resource class, and the screen, 1080 by 1920 unless set.
-using System;
 using Android.Util;
 
 namespace Android.Runtime

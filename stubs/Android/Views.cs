@@ -1,6 +1,5 @@
 // Stand-in for Android's views. The screen is the console: ImageView prints a line each time its
 // picture is set.
-using System;
 using Android.Graphics;
 using Android.Views;
 

@@ -1,9 +1,4 @@
 // Stand-in for the cat API: /api/images/get names a random picture of cats/ on the host that was asked.
-using System;
-using System.IO;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Http;
-
 string cats = Path.Combine(AppContext.BaseDirectory, "cats");
 WebApplication app = WebApplication.Create(args);
 
